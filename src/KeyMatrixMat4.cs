@@ -812,10 +812,7 @@ namespace Agilent.Vsa.IO
         {
             byte[] fReal = null;
             byte[] fImag = null;
-            // A length below 1 returns without changing the matrix, so the writer writes the
-            // previous matrix again.
-            if (nLen < 1)
-                return;
+            // A length below 1 gives no bytes, and SetData stores the matrix as 0 x 0.
             if (real != null)
                 fReal = ArrayConverter.GetBytes (real, nLen);
             if (imag != null)
@@ -858,8 +855,6 @@ namespace Agilent.Vsa.IO
         {
             byte[] fReal = null;
             byte[] fImag = null;
-            if (nLen < 1)
-                return;
             if (real != null)
                 fReal = ArrayConverter.GetBytes (real, nLen);
             if (imag != null)
@@ -902,8 +897,6 @@ namespace Agilent.Vsa.IO
         {
             byte[] fReal = null;
             byte[] fImag = null;
-            if (nLen < 1)
-                return;
             if (real != null)
                 fReal = ArrayConverter.GetBytes (real, nLen);
             if (imag != null)
@@ -946,8 +939,6 @@ namespace Agilent.Vsa.IO
         {
             byte[] fReal = null;
             byte[] fImag = null;
-            if (nLen < 1)
-                return;
             if (real != null)
                 fReal = ArrayConverter.GetBytes (real, nLen);
             if (imag != null)
@@ -990,8 +981,6 @@ namespace Agilent.Vsa.IO
         {
             byte[] fReal = null;
             byte[] fImag = null;
-            if (nLen < 1)
-                return;
             if (real != null)
                 fReal = ArrayConverter.GetBytes (real, nLen);
             if (imag != null)
