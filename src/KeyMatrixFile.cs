@@ -73,8 +73,10 @@ namespace Agilent.Vsa.IO
             if (reader != null)
                 return (reader);
 
-            // Fallbacks try CSV, then MAT, then tab text on the same stream, which each earlier
-            // attempt may have advanced or closed.
+            // Fallbacks try CSV, then MAT, then tab text; a reader that refuses the file closes
+            // the stream, so each attempt after a refusal opens the file afresh.
+            if (!fd.CanRead)
+                fd = File.OpenRead(sFileName);
             try
             {
                 reader = new KeyMatrixTextCsvReader (fd);
@@ -85,6 +87,8 @@ namespace Agilent.Vsa.IO
             if (reader != null)
                 return (reader);
 
+            if (!fd.CanRead)
+                fd = File.OpenRead(sFileName);
             try
             {
                 reader = new KeyMatrixMat4Reader (fd);
@@ -95,6 +99,8 @@ namespace Agilent.Vsa.IO
             if (reader != null)
                 return (reader);
 
+            if (!fd.CanRead)
+                fd = File.OpenRead(sFileName);
             try
             {
                 reader = new KeyMatrixTextTabReader (fd);
