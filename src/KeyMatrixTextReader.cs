@@ -209,7 +209,8 @@ namespace Agilent.Vsa.IO {
 			//Even if .ToString() generated "NaN" as the string, it would fail to convert.
 			sField = sField.Replace(".", _sDecimal);
 			double d = 0;
-			try { d = double.Parse(sField); }
+			// A D exponent, which double.Parse does not know, is parsed as E.
+			try { d = double.Parse(sField.Replace('D', 'E').Replace('d', 'E')); }
 			catch { return sField; }
 
 			// Any field with a decimal point or exponent becomes float, unless it has more than 7
@@ -222,9 +223,9 @@ namespace Agilent.Vsa.IO {
 			return (short)Math.Round(d);
 		}
 		private short RankType(Type typ) {
-			// The ranking is short < int < float < double. Any other type, or none, ranks 0, so
-			// the widest numeric type seen wins.
-			if(typ == null) return 0;
+			// The ranking is none < bool < short < int < float < double; any other type ranks 0
+			// like bool, so a column of bools sets the type and the widest numeric type seen wins.
+			if(typ == null) return -1;
 			TypeCode code = System.Type.GetTypeCode(typ);
 			if(code == TypeCode.Int16) return 1;
 			else if(code == TypeCode.Int32) return 2;
