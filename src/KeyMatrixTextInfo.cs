@@ -6,13 +6,10 @@
 
 namespace Agilent.Vsa.IO {
 	class KeyMatrixTextInfo {
-		// Works on older version of .net (2.0) - check decimal (english . or many
-		// cultures ,).
+		// The current culture's decimal (english . or many cultures ,).
 		static public string DecimalSeparator {
 			get {
-				// A fresh NumberFormatInfo is culture-invariant, so this always returns "."
-				// whatever the current culture.
-				System.Globalization.NumberFormatInfo ni = new System.Globalization.NumberFormatInfo();
+				System.Globalization.NumberFormatInfo ni = System.Globalization.CultureInfo.CurrentCulture.NumberFormat;
 				return ni.NumberDecimalSeparator;
 			}
 		}

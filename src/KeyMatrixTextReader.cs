@@ -33,8 +33,7 @@ namespace Agilent.Vsa.IO {
 		public KeyMatrixTextReader(System.IO.Stream stream, string sDelim, string fileTypeName) {
 			_fs = stream;
 			_sDelim = sDelim;
-			// The decimal separator comes from a fresh invariant NumberFormatInfo, so it is always
-			// ".".
+			// The decimal separator is the current culture's, as the writer uses.
 			_sDecimal = KeyMatrixTextInfo.DecimalSeparator;
 			_fileTypeName = fileTypeName;
 			try {
