@@ -27,6 +27,18 @@ namespace KeyMatrixTests {
 			Assert.Equal(im, m.Im);
 		}
 
+		// The text formats read the int scalar back as a short, the MAT format as an int.
+		static void AssertSample(List<Mat> m, string s, Type scalarType) {
+			Assert.Equal((s, "x y"), (m[0].Str, m[1].Str));
+			AssertMat(m[2], "I", "1x1", scalarType, new double[] { 7 });
+			AssertMat(m[3], "B", "2x1", typeof(bool), new double[] { 1, 0 });
+			AssertMat(m[4], "H", "2x1", typeof(short), new double[] { -3, 4 });
+			AssertMat(m[5], "N", "2x1", typeof(int), new double[] { 40000, 1 });
+			AssertMat(m[6], "F", "2x1", typeof(float), new double[] { 1.5, 3 });
+			AssertMat(m[7], "D", "2x1", typeof(double), new double[] { 1.23456789, 2 });
+			AssertMat(m[8], "Z", "2x1", typeof(float), new double[] { 1, 0.5 }, new double[] { -2, 0.25 });
+		}
+
 		[Fact]
 		public void CreateFileWriter_PicksTheWriterByTypeOrFilter() {
 			foreach(var (type, writerType) in new[] { ("csv", typeof(KeyMatrixTextCsvWriter)),
@@ -55,15 +67,7 @@ namespace KeyMatrixTests {
 			Assert.Equal("S\t\"a\tb\"\"c\"", lines[0]);
 			Assert.Contains("1.0\t-2.0", lines);
 			List<Mat> m = ReadAll(path);
-			Assert.Equal("a\tb\"c", m[0].Str);
-			Assert.Equal("x y", m[1].Str);
-			AssertMat(m[2], "I", "1x1", typeof(short), new double[] { 7 });
-			AssertMat(m[3], "B", "2x1", typeof(bool), new double[] { 1, 0 });
-			AssertMat(m[4], "H", "2x1", typeof(short), new double[] { -3, 4 });
-			AssertMat(m[5], "N", "2x1", typeof(int), new double[] { 40000, 1 });
-			AssertMat(m[6], "F", "2x1", typeof(float), new double[] { 1.5, 3 });
-			AssertMat(m[7], "D", "2x1", typeof(double), new double[] { 1.23456789, 2 });
-			AssertMat(m[8], "Z", "2x1", typeof(float), new double[] { 1, 0.5 }, new double[] { -2, 0.25 });
+			AssertSample(m, "a\tb\"c", typeof(short));
 			Assert.Equal(9, m.Count);
 		}
 
@@ -77,15 +81,8 @@ namespace KeyMatrixTests {
 			});
 			List<Mat> m = ReadAll(path);
 			Assert.Equal(new[] { "S", "Plain", "I", "B", "H", "N", "F", "D", "Z", "M", "E", "Empty" }, m.ConvertAll(x => x.Name));
-			Assert.Equal(("1x5", "a,b\"c"), (m[0].Dim, m[0].Str));
-			Assert.Equal(("1x3", typeof(string), "x y"), (m[1].Dim, m[1].Type, m[1].Str));
-			AssertMat(m[2], "I", "1x1", typeof(int), new double[] { 7 });
-			AssertMat(m[3], "B", "2x1", typeof(bool), new double[] { 1, 0 });
-			AssertMat(m[4], "H", "2x1", typeof(short), new double[] { -3, 4 });
-			AssertMat(m[5], "N", "2x1", typeof(int), new double[] { 40000, 1 });
-			AssertMat(m[6], "F", "2x1", typeof(float), new double[] { 1.5, 3 });
-			AssertMat(m[7], "D", "2x1", typeof(double), new double[] { 1.23456789, 2 });
-			AssertMat(m[8], "Z", "2x1", typeof(float), new double[] { 1, 0.5 }, new double[] { -2, 0.25 });
+			Assert.Equal(("1x5", "1x3", typeof(string)), (m[0].Dim, m[1].Dim, m[1].Type));
+			AssertSample(m, "a,b\"c", typeof(int));
 			AssertMat(m[9], "M", "3x2", typeof(double), new double[] { 1, 2, 3, 4, 5, 6 });
 			AssertMat(m[10], "E", "0x0", typeof(double), null);
 			Assert.Equal(("0x0", ""), (m[11].Dim, m[11].Str));
