@@ -169,6 +169,8 @@ namespace Agilent.Vsa.IO {
 			// TRUE and FALSE must be uppercase; these match the keywords the writer emits.
 			if(sField == "TRUE") return true;
 			else if(sField == "FALSE") return false;
+			// The writer's words for NaN and the infinities are read as float.
+			else if(sField == "NaN" || sField == "Infinity" || sField == "-Infinity") return float.Parse(sField, System.Globalization.CultureInfo.InvariantCulture);
 
 			int i = 0;
 			// nStat counts significant digits from the first nonzero digit. For example, "0.00123"

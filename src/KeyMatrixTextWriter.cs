@@ -57,6 +57,9 @@ namespace Agilent.Vsa.IO {
 		private string ToString(int value) { return string.Format(_format, "{0:d}", value); }
 		//Convert a float into a string
 		private string ToString(float value) {
+			// NaN and the infinities are written as the words NaN, Infinity and -Infinity, which
+			// the reader reads back as float.
+			if(!float.IsFinite(value)) return value.ToString(CultureInfo.InvariantCulture);
 			string s = string.Format(_format, "{0:g7}", value);
 			// A trailing ".0" is added to whole numbers so the reader parses them back as float or
 			// double rather than an integer type. For example, 3f becomes "3.0".
@@ -68,6 +71,7 @@ namespace Agilent.Vsa.IO {
 		private string ToString(double value) {
 			// This writes 15 significant digits, so a value such as 1.23456789 keeps more than 7
 			// digits and the reader parses it back as a double.
+			if(!double.IsFinite(value)) return value.ToString(CultureInfo.InvariantCulture);
 			string s = string.Format(_format, "{0:g15}", value);
 			if(s.IndexOf('.') < 0 && s.IndexOf('e') < 0) s += ".0";  //Assume float and not int
 			s = s.Replace(".", _sDecimal);

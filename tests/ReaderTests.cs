@@ -80,6 +80,8 @@ namespace KeyMatrixTests {
 			foreach(string type in new[] { "csv", "txt" }) {
 				string path = WriteFile("b." + type, type, w => {
 					w.Write("Flags", new bool[] { true, false, true });
+					w.Write("Odd", new float[] { float.NaN, float.PositiveInfinity });
+					w.Write("Low", double.NegativeInfinity);
 					w.Write("Empty", new int[0]);
 					w.Write("Skipped", new short[] { 1, 2 });
 					w.Write("Last", new double[] { 0.5, 1 });
@@ -88,6 +90,8 @@ namespace KeyMatrixTests {
 				Mat m = Copy(reader.ReadMat());
 				Assert.Equal(("Flags", typeof(bool)), (m.Name, m.Type));
 				Assert.Equal(new double[] { 1, 0, 1 }, m.Re);
+				Assert.Equal(new double[] { double.NaN, double.PositiveInfinity }, Copy(reader.ReadMat()).Re);
+				Assert.Equal(double.NegativeInfinity, reader.ReadMat().DoubleVal());
 				// An empty array reads back as an empty value.
 				m = Copy(reader.ReadMat());
 				Assert.Equal(("Empty", typeof(string), ""), (m.Name, m.Type, m.Str));
