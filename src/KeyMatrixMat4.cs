@@ -589,9 +589,9 @@ namespace Agilent.Vsa.IO
         public override double DoubleVal(int i, ComplexPart ePart)
         {
             byte[] pData = (ePart == ComplexPart.Real) ? _rData : _iData;
-            // An index out of range, or a part that was never loaded, yields 0 rather than an
-            // exception.
-            if (i < 0 || i >= NumValues || pData == null)
+            // An index out of range or past the loaded elements, or a part that was never loaded,
+            // yields 0 rather than an exception.
+            if (i < 0 || i >= NumValues || pData == null || (long) i * ElemBytes >= pData.Length)
                 return (0.0);
             switch(DataType)
             {

@@ -158,6 +158,8 @@ namespace KeyMatrixTests {
 			Assert.Equal("B", reader.ReadMatHdr().Name);
 			KeyMatrix b = reader.ReadMatData(2, 3);
 			Assert.Equal((2.0, 4.0, -2.0, -4.0), (b.DoubleVal(0), b.DoubleVal(2), b.DoubleVal(0, ComplexPart.Imaginary), b.DoubleVal(2, ComplexPart.Imaginary)));
+			// An index past the part read, but inside the matrix, gives 0.
+			Assert.Equal(0.0, b.DoubleVal(3));
 			Assert.Throws<IOException>(() => reader.ReadMatData(4, 3));
 			Assert.Equal(3.0, reader.ReadMat().DoubleVal());
 			Assert.Null(reader.ReadMat());
