@@ -16,9 +16,9 @@ namespace Agilent.Vsa.IO
         /// <returns></returns>
         public static KeyMatrixWriter CreateFileWriter(string sFileName, string sFileType)
         {
-            // The file is created or truncated before the type is checked, so an unknown type
-            // still leaves an empty file behind.
-            Stream fd = File.Create(sFileName);
+            // The file is created or truncated only once the type is known, so an unknown type
+            // leaves an existing file as it was.
+            Stream fd = null;
             try
             {
                 // Accepts either "mat" or a filter pattern such as "*.mat"; the match ignores
@@ -28,11 +28,11 @@ namespace Agilent.Vsa.IO
                 switch (sFileType.ToUpper())
                 {
                     case "CSV" : 
-                        return (new KeyMatrixTextCsvWriter(fd));
+                        return (new KeyMatrixTextCsvWriter(fd = File.Create(sFileName)));
                     case "MAT" : 
-                        return (new KeyMatrixMat4Writer(fd));
+                        return (new KeyMatrixMat4Writer(fd = File.Create(sFileName)));
                     case "TXT" : 
-                        return (new KeyMatrixTextTabWriter(fd));
+                        return (new KeyMatrixTextTabWriter(fd = File.Create(sFileName)));
                 }
                 throw(new IOException ("Unknown File Type"));
             }

@@ -49,7 +49,7 @@ namespace KeyMatrixTests {
 			}
 			var e = Assert.Throws<IOException>(() => KeyMatrixFile.CreateFileWriter(PathOf("a.xls"), "xls"));
 			Assert.Equal("Unknown File Type", e.Message);
-			AssertClosed(PathOf("a.xls"));
+			Assert.False(File.Exists(PathOf("a.xls")));
 		}
 
 		[Fact]
