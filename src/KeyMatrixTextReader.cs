@@ -262,7 +262,7 @@ namespace Agilent.Vsa.IO {
 				if(objA == null || objA is string) break;
 
 				if(RankType(objA.GetType()) > RankType(maxType)) maxType = objA.GetType();
-				if(bComplex && RankType(objB.GetType()) > RankType(maxType)) maxType = objB.GetType();
+				if(bComplex && objB != null && RankType(objB.GetType()) > RankType(maxType)) maxType = objB.GetType();
 				++nPnts;
 			}
 			// _iLinePos is the start of the line that ended the array, so the next header read
