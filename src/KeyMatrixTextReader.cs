@@ -173,31 +173,31 @@ namespace Agilent.Vsa.IO {
 			else if(sField == "NaN" || sField == "Infinity" || sField == "-Infinity") return float.Parse(sField, System.Globalization.CultureInfo.InvariantCulture);
 
 			int i = 0;
-			// nStat counts significant digits from the first nonzero digit. For example, "0.00123"
-			// gives 3.
+			// nSigDigits counts significant digits from the first nonzero digit. For example,
+			// "0.00123" gives 3.
 			if(sField[i] == '+' || sField[i] == '-') ++i;  //Check sign - skip
 
-			int nStat = 0;
-			bool bGotOne = false;
+			int nSigDigits = 0;
+			bool bGotPointOrExp = false;
 			bool bSig = false;
 			bool bIsNum = false;
 			for( ; i < sField.Length && char.IsDigit(sField[i]); ++i) { //Check first ints
 				if(sField[i] != '0') bSig = true;
-				if(bSig) ++nStat;
+				if(bSig) ++nSigDigits;
 				bIsNum = true;
 			}
 			if(i < sField.Length && sField[i] == _sDecimal[0]) { //Check for fractional part - after decimal
-				bGotOne = true;
+				bGotPointOrExp = true;
 				++i;
 				for( ; i < sField.Length && char.IsDigit(sField[i]); ++i) {
 					if(sField[i] != '0') bSig = true;
-					if(bSig) ++nStat;
+					if(bSig) ++nSigDigits;
 					bIsNum = true;
 				}
 			}
 			if(i < sField.Length) {  //Check exponent
 				if(char.ToUpper(sField[i]) == 'D' || char.ToUpper(sField[i]) == 'E') {
-					bGotOne = true;
+					bGotPointOrExp = true;
 					++i;
 					if(i < sField.Length && (sField[i] == '+' || sField[i] == '-')) ++i;
 					for( ; i < sField.Length && char.IsDigit(sField[i]); ++i) { }
@@ -218,8 +218,8 @@ namespace Agilent.Vsa.IO {
 			// significant digits or exceeds the float range, in which case it is a double.
 			// Integers become short or int, or float beyond the int range. For example, "3" gives
 			// a short, "40000" an int, "1.5" a float, and "1.23456789" a double.
-			if(Math.Abs(d) > float.MaxValue || (bGotOne && nStat > 7)) return d;
-			else if(bGotOne || d > int.MaxValue || d < int.MinValue) return (float)d;
+			if(Math.Abs(d) > float.MaxValue || (bGotPointOrExp && nSigDigits > 7)) return d;
+			else if(bGotPointOrExp || d > int.MaxValue || d < int.MinValue) return (float)d;
 			else if(d > short.MaxValue || d < short.MinValue) return (int)Math.Round(d);
 			return (short)Math.Round(d);
 		}
