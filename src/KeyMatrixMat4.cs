@@ -774,7 +774,7 @@ namespace Agilent.Vsa.IO
                 _nrows = 1;
             }
             // A type of 1 marks text with little-endian double elements.
-            _type = 1;
+            _type = (int) M4MatType.m4tText * M4T_MPY_MATRIX;
         }
 
         /// <summary>
