@@ -19,11 +19,11 @@ namespace Agilent.Vsa.IO
             byte[] arr = BitConverter.GetBytes (val);
             // Swaps the two halves pairwise from the ends toward the middle; bytes 01 02 become 02
             // 01.
-            for (int i2 = arr.Length, i = 0; i < i2/2; i++)
+            for (int nLen = arr.Length, i = 0; i < nLen/2; i++)
             {
                 byte temp = arr[i];
-                arr[i] = arr[i2 - 1 - i];
-                arr[i2 - 1 - i] = temp;
+                arr[i] = arr[nLen - 1 - i];
+                arr[nLen - 1 - i] = temp;
             }
             val = BitConverter.ToInt16 (arr, 0);
         }
@@ -35,11 +35,11 @@ namespace Agilent.Vsa.IO
         public static void Int32(ref int val) 
         {
             byte[] arr = BitConverter.GetBytes (val);
-            for (int i2 = arr.Length, i = 0; i < i2/2; i++)
+            for (int nLen = arr.Length, i = 0; i < nLen/2; i++)
             {
                 byte temp = arr[i];
-                arr[i] = arr[i2 - 1 - i];
-                arr[i2 - 1 - i] = temp;
+                arr[i] = arr[nLen - 1 - i];
+                arr[nLen - 1 - i] = temp;
             }
             val = BitConverter.ToInt32 (arr, 0);
         }
@@ -51,11 +51,11 @@ namespace Agilent.Vsa.IO
         public static void Float(ref float val) 
         {
             byte[] arr = BitConverter.GetBytes (val);
-            for (int i2 = arr.Length, i = 0; i < i2/2; i++)
+            for (int nLen = arr.Length, i = 0; i < nLen/2; i++)
             {
                 byte temp = arr[i];
-                arr[i] = arr[i2 - 1 - i];
-                arr[i2 - 1 - i] = temp;
+                arr[i] = arr[nLen - 1 - i];
+                arr[nLen - 1 - i] = temp;
             }
             val = BitConverter.ToSingle (arr, 0);
         }
@@ -68,11 +68,11 @@ namespace Agilent.Vsa.IO
         {
             // Reverses all 8 bytes, so byte 0 moves to position 7.
             byte[] arr = BitConverter.GetBytes (val);
-            for (int i2 = arr.Length, i = 0; i < i2/2; i++)
+            for (int nLen = arr.Length, i = 0; i < nLen/2; i++)
             {
                 byte temp = arr[i];
-                arr[i] = arr[i2 - 1 - i];
-                arr[i2 - 1 - i] = temp;
+                arr[i] = arr[nLen - 1 - i];
+                arr[nLen - 1 - i] = temp;
             }
             val = BitConverter.ToDouble (arr, 0);
         }
