@@ -91,11 +91,10 @@ namespace Agilent.Vsa.IO
         /// <returns></returns>
         public static byte[] GetBytes(bool[] real, int nLen)
         {
-            byte[] fReal = null;
             // A length below 1 returns null, which SetData treats as no data for that part.
             if (nLen < 1)
                 return (null);
-            fReal = new byte[nLen];
+            byte[] fReal = new byte[nLen];
             for (int i = 0; i < nLen; i++)
                 fReal[i] = (byte) (real[i] ? 1 : 0);
             return (fReal);
