@@ -58,7 +58,7 @@ namespace Agilent.Vsa.IO
         }
 
         /// <summary>
-        /// SetShort
+        /// Write short data to the Mat file.
         /// </summary>
         /// <param name="sName"></param>
         /// <param name="real"></param>
@@ -71,7 +71,7 @@ namespace Agilent.Vsa.IO
         }
         
         /// <summary>
-        /// SetInt
+        /// Write int data to the Mat file.
         /// </summary>
         /// <param name="sName"></param>
         /// <param name="real"></param>
@@ -84,7 +84,7 @@ namespace Agilent.Vsa.IO
         }
         
         /// <summary>
-        /// SetFloat
+        /// Write float data to the Mat file.
         /// </summary>
         /// <param name="sName"></param>
         /// <param name="real"></param>
@@ -97,7 +97,7 @@ namespace Agilent.Vsa.IO
         }
         
         /// <summary>
-        /// SetDouble
+        /// Write double data to the Mat file.
         /// </summary>
         /// <param name="sName"></param>
         /// <param name="real"></param>

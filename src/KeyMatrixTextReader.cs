@@ -7,7 +7,7 @@ using System;
 
 namespace Agilent.Vsa.IO {
 	/// <summary>
-	/// KeyMatrixText : Extracts & reads the data out of a "Key" data file in TAB/CSV format.
+	/// KeyMatrixTextReader : Extracts & reads the data out of a "Key" data file in TAB/CSV format.
 	/// </summary>
 	public class KeyMatrixTextReader : KeyMatrixReader {
 		/// <summary>
